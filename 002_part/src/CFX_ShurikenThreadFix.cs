@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+public class CFX_ShurikenThreadFix : MonoBehaviour
+{
+	ParticleSystem[] systems;
+
+	void OnEnable ()
+	{
+		systems = GetComponentsInChildren<ParticleSystem>();
+
+		foreach(ParticleSystem ps in systems)
+		{
+			// Emission stays off for one frame, then every child system starts again together.
+			ps.enableEmission = false;
+		}
+
+		StartCoroutine("WaitFrame");
+	}
+
+	IEnumerator WaitFrame ()
+	{
+		yield return null;
+
+		foreach(ParticleSystem ps in systems)
+		{
+			ps.enableEmission = true;
+			ps.Play(true);
+		}
+	}
+}

@@ -1,0 +1,172 @@
+using UnityEngine;
+using System;
+using System.Runtime.InteropServices;
+
+public class CVideoTest : MonoBehaviour {
+	private enum Params {
+		getPow2Width 	= 0,
+		getPow2Height,
+		play,
+		stop,
+		getRealWidth,
+		getRealHeight,
+		destroy,
+		getDone,
+		getDuration, 	// returns duration in msecs
+		pause,
+		restart,
+		getTimePos,
+		getReadyFrames
+	};
+	
+	[DllImport ("videonator_win32_x86", EntryPoint="createVideoMem")]
+	private static extern int createVideoMem(IntPtr lpLibFileName, int size);
+	
+	[DllImport ("videonator_win32_x86", EntryPoint="getSetParam")]
+	public static extern int getSetParam(int value);
+	
+	[DllImport ("videonator_win32_x86", EntryPoint="assignTimeFromUnity")]
+	private static extern void assignTimeFromUnity(float t);
+
+	[DllImport ("videonator_win32_x86", EntryPoint="assignTextureFromUnity")]
+	private static extern void assignTextureFromUnity(IntPtr texture);
+	
+	[DllImport ("videonator_win32_x86", EntryPoint="setDebugFunction")]
+	public static extern void setDebugFunction(IntPtr fp);
+	
+	[UnmanagedFunctionPointer (CallingConvention.StdCall)]
+	public delegate void MyDelegate(string str);
+	
+	Texture2D tex;
+	void OnDestroy() {
+		print ("Video stoped");
+		setDebugFunction(System.IntPtr.Zero);
+		
+	}
+	
+	static void CallBackFunction (string str) {
+		Debug.Log (str);
+	}
+	
+	void Start ()
+	{
+		_start();
+	}
+	
+	void _start ()
+	{
+		MyDelegate callback_delegate = new MyDelegate(CallBackFunction);
+		IntPtr intptr_delegate = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(callback_delegate);
+		setDebugFunction(intptr_delegate);
+
+		QualitySettings.vSyncCount = 1;
+		
+		loadVideo("smoke.ogv");
+		
+		createTextureForVideo();
+		
+		setupMaterial(tex);
+
+		//getSetParam 8 return duration in msecs 
+		print ("video duration (sec*1000): "  + getSetParam(8));
+		//play video 
+		getSetParam(2);
+	}
+	void loadVideo(string s) {
+			print (Application.dataPath);
+		TextAsset v = Resources.Load(s) as TextAsset;
+		GCHandle pinnedArray = GCHandle.Alloc(v.bytes, GCHandleType.Pinned);
+		IntPtr pointer = Marshal.UnsafeAddrOfPinnedArrayElement (v.bytes, 0);	
+		
+		int r = createVideoMem (pointer, v.bytes.Length);
+		print ("createVideoMem: " + r);
+		if (r == -2) {
+			print ("Error creating video!");
+			pinnedArray.Free();
+			return;	
+		}
+		
+		pinnedArray.Free();
+		
+		print ("Video: " + r);
+			
+	}
+	
+	void createTextureForVideo() {
+		int w = getSetParam(0);
+		int h = getSetParam(1);
+		float rw = getSetParam(4);
+		float rh = getSetParam(5);
+		
+		print ("Video textures: " + w + " " + h + " " + rw + " " + rh);
+		tex = new Texture2D( w, h, TextureFormat.RGBA32, false);
+		tex.filterMode = FilterMode.Bilinear;
+		tex.wrapMode = TextureWrapMode.Clamp;
+		tex.Apply();
+		
+		assignTextureFromUnity(tex.GetNativeTexturePtr());
+	}
+	
+	void setupMaterial(Texture2D tex) {
+		var w=getSetParam(0);
+		var h=getSetParam(1);
+		float rw=getSetParam(4);
+		float rh=getSetParam(5);
+		
+		
+		renderer.material.mainTexture = tex;
+		
+		float u = -rw/w;
+		float v = -rh/h;
+		renderer.material.SetTextureScale ("_MainTex", new Vector2(u, v) );
+		renderer.material.SetTextureOffset ("_MainTex", new Vector2(-u, -v));
+	}
+	
+	void OnGUI() {
+		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tex);
+	}
+	void Update () {
+		if ( Input.GetKeyUp(KeyCode.A) ) {
+			getSetParam((int)Params.pause);	
+		}
+		
+		if ( Input.GetKeyUp(KeyCode.S) ) {
+			getSetParam((int)Params.play);	
+		}
+		
+		
+		if ( Input.GetKeyUp(KeyCode.D) ) {
+			getSetParam((int)Params.destroy);	
+		}
+		if ( Input.GetKeyUp(KeyCode.F) ) {
+			Destroy (tex);
+			assignTextureFromUnity (IntPtr.Zero);
+		}
+		
+		
+		if ( Input.GetKeyUp (KeyCode.G) ) {
+			Destroy (tex);
+			assignTextureFromUnity (IntPtr.Zero);
+			loadVideo("dead.ogv");
+			createTextureForVideo();
+			setupMaterial(tex);
+			print ("video duration (sec*1000): "  + getSetParam(8));
+			//play video 
+			getSetParam(2);
+		}
+
+		if ( Input.GetKeyUp (KeyCode.H) ) {
+			loadVideo("dead.ogv");
+		}
+		
+		if (Input.GetKeyUp(KeyCode.Z)) {
+			Application.LoadLevel(0);
+		}
+
+		int timePos    = getSetParam((int)Params.getTimePos);
+		int readyFrames = getSetParam((int)Params.getReadyFrames);
+		assignTimeFromUnity(Time.deltaTime);
+		GL.IssuePluginEvent( 1 );
+	}	
+	
+}
