@@ -3,6 +3,12 @@ using UnityEngine;
 
 [Serializable]
 public partial class Fly : MonoBehaviour {
+	public float speed;
+	public float hoverDistance;
+	public float rotateSpeed;
+	public Vector3 rotation;
+	public int div;
+
 	public Fly ()
 	{
 		this.speed = 10f;
