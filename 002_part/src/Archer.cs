@@ -135,6 +135,7 @@ public class Archer : Enemy {
        runAway = true;
         // Started by name so EnableMainAI can stop it by the same name.
         StartCoroutine("SetEscapeDestinantion");
+        StartCoroutine(InteruptEscaping());
     }
 
     void EnableMainAI()
