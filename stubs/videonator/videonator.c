@@ -2,6 +2,7 @@
    Theora headers of the bytes it is given (picture size, frame rate, duration from the last
    page's granule position) and keeps the play state and time; it decodes no picture. */
 #include <stdint.h>
+#include <stdio.h>
 #include <string.h>
 
 enum { getPow2Width, getPow2Height, play, stop, getRealWidth, getRealHeight, destroy, getDone,
@@ -41,7 +42,8 @@ int createVideoMem(const unsigned char *data, int size)
 		int segments = page[26], body = pos + 27 + segments, length = 0, i;
 		uint32_t pageSerial = page[14] | page[15] << 8 | page[16] << 16 | (uint32_t)page[17] << 24;
 		int64_t pageGranule = 0;
-		for (i = 0; i < segments && body + 27 <= size; i++) length += page[27 + i];
+		if (body > size) break;
+		for (i = 0; i < segments; i++) length += page[27 + i];
 		for (i = 7; i >= 0; i--) pageGranule = pageGranule << 8 | page[6 + i];
 		if (body + length > size) break;
 		if (!found && length >= 42 && memcmp(data + body, "\x80theora", 7) == 0) {
@@ -69,6 +71,14 @@ int createVideoMem(const unsigned char *data, int size)
 	return 0;
 }
 
+/* The stand-in's own line on standard output for each change of the play state. */
+static int report(const char *event)
+{
+	printf("videonator: %s at %d ms\n", event, (int)(video.time * 1000));
+	fflush(stdout);
+	return 1;
+}
+
 int getSetParam(int param)
 {
 	if (!video.loaded) return 0;
@@ -81,11 +91,11 @@ int getSetParam(int param)
 	case getDone: return video.done;
 	case getTimePos: return (int)(video.time * 1000);
 	case getReadyFrames: return (int)(video.time * video.fps);
-	case play: video.playing = 1; return 1;
-	case pause: video.playing = 0; return 1;
-	case stop: video.playing = 0; video.time = 0; return 1;
-	case restart: video.playing = 1; video.done = 0; video.time = 0; return 1;
-	case destroy: video.loaded = 0; return 1;
+	case play: video.playing = 1; return report("play");
+	case pause: video.playing = 0; return report("pause");
+	case stop: video.playing = 0; video.time = 0; return report("stop");
+	case restart: video.playing = 1; video.done = 0; video.time = 0; return report("restart");
+	case destroy: video.loaded = 0; return report("destroy");
 	}
 	return 0;
 }
@@ -98,6 +108,7 @@ void assignTimeFromUnity(float t)
 		video.time = video.duration;
 		video.playing = 0;
 		video.done = 1;
+		report("done");
 	}
 }
 
