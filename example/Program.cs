@@ -50,7 +50,7 @@ class Program
                 Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[0] == "down");
                 break;
             case "axis":
-                Input.SetAxis(words[1], float.Parse(words[2]));
+                Input.SetAxis(string.Join(" ", words.Skip(1).Take(words.Length - 2)), float.Parse(words[words.Length - 1]));
                 break;
             case "mouse":
                 Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
@@ -97,7 +97,7 @@ class Program
 
     static bool Simple(Type type)
     {
-        return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Vector2) || type == typeof(Vector3);
+        return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Material);
     }
 
     static string Format(object value)
@@ -107,7 +107,7 @@ class Program
 
     static void Show(GameObject go)
     {
-        Console.WriteLine(go.name + ": active " + go.activeInHierarchy + ", position " + go.transform.position + ", euler angles " + go.transform.eulerAngles);
+        Console.WriteLine(go.name + ": active " + go.activeInHierarchy + ", position " + go.transform.position + ", euler angles " + go.transform.eulerAngles + ", scale " + go.transform.localScale);
         foreach (Component c in go.GetComponents<Component>().Skip(1))
         {
             Type type = c.GetType();

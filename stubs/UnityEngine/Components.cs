@@ -146,6 +146,10 @@ namespace UnityEngine
 		public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
 		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : new Vector2(1, 1); }
 		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
+		public override string ToString()
+		{
+			return "mainTexture " + (mainTexture ? mainTexture.ToString() : "none") + string.Concat(scales.Keys.Select(k => ", " + k + " scale " + scales[k] + " offset " + GetTextureOffset(k)));
+		}
 	}
 
 	public enum TextureFormat { RGBA32 = 4 }
@@ -158,6 +162,7 @@ namespace UnityEngine
 		public int height { get; protected set; }
 		public FilterMode filterMode;
 		public TextureWrapMode wrapMode;
+		public override string ToString() { return (name + " " + width + "x" + height).Trim(); }
 	}
 
 	public class Texture2D : Texture

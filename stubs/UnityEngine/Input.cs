@@ -82,7 +82,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text, GUIStyle style) { return Input.GetMouseButtonUp(0) && MouseIn(position); }
 		// True every frame mouse button 0 is held inside.
 		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return Input.GetMouseButton(0) && MouseIn(position); }
-		public static void DrawTexture(Rect position, Texture image) { if (image) drawn.Add("DrawTexture " + image.name + " " + position); }
+		public static void DrawTexture(Rect position, Texture image) { if (image) drawn.Add("DrawTexture " + image + " " + position); }
 		public static void Label(Rect position, string text, GUIStyle style) { drawn.Add("Label \"" + text + "\" " + position); }
 	}
 }

@@ -87,7 +87,7 @@ namespace UnityEngine
 					Wrap(Mathf.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
 			}
 		}
-		static float Wrap(float rad) { float d = rad * Mathf.Rad2Deg; return d < 0 ? d + 360 : d; }
+		static float Wrap(float rad) { float d = rad * Mathf.Rad2Deg; return d < -1e-4f ? d + 360 : Math.Max(d, 0); }
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
