@@ -153,11 +153,11 @@ public static class Scenes
         levelCompleted.healthText = Make<Text>("HealthText", screen, Vector3.zero);
         levelCompleted.speedText = Make<Text>("SpeedText", screen, Vector3.zero);
         levelCompleted.magicText = Make<Text>("MagicText", screen, Vector3.zero);
-        MakeButton("Strength", screen, levelCompleted.AddStrength);
-        MakeButton("Accuracy", screen, levelCompleted.AddAccuracy);
-        MakeButton("Health", screen, levelCompleted.AddHealth);
-        MakeButton("Speed", screen, levelCompleted.AddSpeed);
-        MakeButton("Magic", screen, levelCompleted.AddMagic);
+        MakeButton("AddStrength", screen, levelCompleted.AddStrength);
+        MakeButton("AddAccuracy", screen, levelCompleted.AddAccuracy);
+        MakeButton("AddHealth", screen, levelCompleted.AddHealth);
+        MakeButton("AddSpeed", screen, levelCompleted.AddSpeed);
+        MakeButton("AddMagic", screen, levelCompleted.AddMagic);
         levelCompleted.gameObject.SetActive(false);
         gameManager.levelCompletedGUI = levelCompleted.gameObject;
 
@@ -192,7 +192,7 @@ public static class Scenes
     static void Stone(string name, Vector3 position)
     {
         GameObject stone = Make(name, null, position, "CarryObject");
-        Sphere(stone, 1f, true);
+        Sphere(stone, 1.2f, true);
         stone.AddComponent<ThrowSimulation>();
         Make<NavMeshObstacle>("Obstacle", stone.transform, Vector3.zero);
     }
