@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +20,7 @@ static class Play
 
     public static void Wait(float seconds)
     {
-        int frames = (int)System.Math.Round(seconds / Time.deltaTime);
+        int frames = (int)Math.Round(seconds / Time.deltaTime);
         for (int i = 0; i < frames; i++)
             Engine.Frame();
     }
@@ -36,7 +38,43 @@ static class Play
 
     public static void Click(string name)
     {
-        Engine.objects.First(o => o.name == name && o.activeInHierarchy).GetComponent<Button>().onClick.Invoke();
+        Engine.objects.Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<Button>()).First(b => b != null).onClick.Invoke();
         Engine.Flush();
+    }
+
+    // Pressed for one frame, released the next.
+    public static void Tap(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Frame();
+        Input.SetKey(key, false);
+        Engine.Frame();
+    }
+
+    // A click of mouse button 0 at a screen point (y from the bottom).
+    public static void Touch(float x, float y)
+    {
+        Input.mousePosition = new Vector3(x, y, 0);
+        Tap(KeyCode.Mouse0);
+    }
+
+    public static void Walk(float horizontal, float vertical, float seconds)
+    {
+        Input.SetAxis("Horizontal", horizontal);
+        Input.SetAxis("Vertical", vertical);
+        Wait(seconds);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", 0);
+    }
+
+    // What the game writes to standard output meanwhile.
+    public static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
     }
 }
