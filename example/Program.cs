@@ -77,9 +77,7 @@ class Program
                 foreach (string drawn in GUI.drawn) Console.WriteLine(drawn);
                 break;
             case "load":
-                int index;
-                if (int.TryParse(rest, out index)) Application.LoadLevel(index); else Application.LoadLevel(rest);
-                Engine.Flush();
+                Scenes.Load(rest);
                 Console.WriteLine("loaded " + Application.loadedLevelName);
                 break;
             default:

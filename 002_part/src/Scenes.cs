@@ -16,7 +16,12 @@ public static class Scenes
         Engine.AddScene("VideoTest", () => VideoScene<CVideoTest>());
         Engine.AddScene("MyVideoTest", () => VideoScene<CMyVideoTest>());
         Engine.AddScene("Demo", Demo);
+        Load(scene);
+    }
 
+    // A scene by name or build index, loaded at once.
+    public static void Load(string scene)
+    {
         int index;
         if (int.TryParse(scene, out index))
             Application.LoadLevel(index);
