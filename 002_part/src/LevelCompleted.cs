@@ -15,6 +15,11 @@ public class LevelCompleted : MonoBehaviour
     public Text speedText;
     public Text magicText;
 
+    void OnEnable()
+    {
+        UpdateGUI();
+    }
+
     // CanAddPoints closes the screen when the point being spent is the last one; the setter takes
     // the point.
     public void AddStrength()

@@ -48,6 +48,8 @@ public class LevelTests
     public void StatButtonsSpendThePointsTheLastClosesTheScreenAndThePrepareScreenBringsAStrongerWave()
     {
         GameManager gameManager = WinFirstLevel();
+        Assert.Equal("3", Play.Get<Text>("PointsText").text);
+        Assert.Equal("1", Play.Get<Text>("StrengthText").text);
         Play.Click("AddStrength");
         Play.Click("AddHealth");
         Assert.Equal("1", Play.Get<Text>("PointsText").text);
