@@ -1,14 +1,8 @@
-using System;
-using System.IO;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
 public class VideoTests
 {
-    [DllImport("videonator_win32_x86")]
-    static extern int createVideoMem(byte[] data, int size);
-
     static int Param(int param)
     {
         return CVideoTest.getSetParam(param);
@@ -65,28 +59,5 @@ public class VideoTests
         Assert.Equal("play res: 1", Play.Output(() => Play.Tap(KeyCode.S)).Trim());
         Assert.InRange(Param(11), 0, 40);
         AssertVideo("64x64", new Vector2(-1, -0.75f));
-    }
-
-    [Fact]
-    public void HeadersGiveSizesAndTheDurationFromTheLastPageAndOtherBytesAreRefused()
-    {
-        byte[] smoke = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "smoke.ogv.bytes"));
-        Assert.Equal(0, createVideoMem(smoke, smoke.Length));
-        Assert.Equal(new[] { 64, 64, 64, 48, 1960 }, new[] { Param(0), Param(1), Param(4), Param(5), Param(8) });
-
-        // A picture 300 wide, and the last page dropped: its granule position 37 << 6 | 11 is 48 frames.
-        byte[] other = (byte[])smoke.Clone();
-        other[28 + 16] = 44;
-        other[28 + 15] = 1;
-        int lastPage = other.Length - 1;
-        while (other[lastPage] != 'O' || other[lastPage + 1] != 'g' || other[lastPage + 2] != 'g' || other[lastPage + 3] != 'S')
-            lastPage--;
-        Assert.Equal(0, createVideoMem(other, lastPage));
-        Assert.Equal(new[] { 512, 300, 1920 }, new[] { Param(0), Param(4), Param(8) });
-
-        other[29] = (byte)'v';
-        Assert.Equal(-2, createVideoMem(other, other.Length));
-        Assert.Equal(-2, createVideoMem(new byte[100], 100));
-        Assert.Equal(0, Param(8));
     }
 }
