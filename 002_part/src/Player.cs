@@ -130,6 +130,9 @@ public class Player : MonoBehaviour
         // The stone is parented to the mesh only after this wait, once the pickup clip has had
         // time to reach the hands.
         yield return new WaitForSeconds(0.65f);
+        // Thrown or put down during the wait: there is no stone left to carry.
+        if (currentCarryObject == null)
+            yield break;
         playerAnimation.SetBool("isStonePicked", true);
 
         Quaternion orginalRotation = currentCarryObject.transform.rotation;

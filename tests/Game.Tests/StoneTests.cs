@@ -53,6 +53,15 @@ public class StoneTests
         Assert.Equal(6, Reach(stone), 2);
         Play.Wait(2);
         AssertLanded(stone);
+
+        // Thrown before the pickup ends: it stays thrown.
+        Play.Load("MainScene 1");
+        Play.Walk(1, 0, 0.6f);
+        Play.Tap(KeyCode.E);
+        Play.Tap(KeyCode.E);
+        Play.Wait(0.7f);
+        Assert.Null(Play.Find("Stone1").transform.parent);
+        Assert.False(Play.Get<Player>("Player").playerAnimation.GetBool("isStonePicked"));
     }
 
     [Fact]
