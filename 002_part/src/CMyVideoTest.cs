@@ -38,6 +38,7 @@ public class CMyVideoTest : MonoBehaviour {
 	public delegate void MyDelegate(string str);
 
 	Texture2D tex;
+	MyDelegate callback_delegate;
 	void OnDestroy() {
 		print ("Video stoped");
 		setDebugFunction(System.IntPtr.Zero);
@@ -54,7 +55,7 @@ public class CMyVideoTest : MonoBehaviour {
 	
 	void _start ()
 	{
-		MyDelegate callback_delegate = new MyDelegate(CallBackFunction);
+		callback_delegate = new MyDelegate(CallBackFunction);
 		IntPtr intptr_delegate = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(callback_delegate);
 		setDebugFunction(intptr_delegate);
 
@@ -75,7 +76,7 @@ public class CMyVideoTest : MonoBehaviour {
 			print (Application.dataPath);
 		TextAsset v = Resources.Load(s) as TextAsset;
 		GCHandle pinnedArray = GCHandle.Alloc(v.bytes, GCHandleType.Pinned);
-		IntPtr pointer = Marshal.UnsafeAddrOfPinnedArrayElement (v.bytes, 0);	
+		IntPtr pointer = pinnedArray.AddrOfPinnedObject();	
 		
 		int r = createVideoMem (pointer, v.bytes.Length);
 		print ("createVideoMem: " + r);

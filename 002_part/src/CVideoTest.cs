@@ -38,6 +38,7 @@ public class CVideoTest : MonoBehaviour {
 	public delegate void MyDelegate(string str);
 	
 	Texture2D tex;
+	MyDelegate callback_delegate;
 	void OnDestroy() {
 		print ("Video stoped");
 		setDebugFunction(System.IntPtr.Zero);
@@ -55,7 +56,7 @@ public class CVideoTest : MonoBehaviour {
 	
 	void _start ()
 	{
-		MyDelegate callback_delegate = new MyDelegate(CallBackFunction);
+		callback_delegate = new MyDelegate(CallBackFunction);
 		IntPtr intptr_delegate = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(callback_delegate);
 		setDebugFunction(intptr_delegate);
 
@@ -76,7 +77,7 @@ public class CVideoTest : MonoBehaviour {
 			print (Application.dataPath);
 		TextAsset v = Resources.Load(s) as TextAsset;
 		GCHandle pinnedArray = GCHandle.Alloc(v.bytes, GCHandleType.Pinned);
-		IntPtr pointer = Marshal.UnsafeAddrOfPinnedArrayElement (v.bytes, 0);	
+		IntPtr pointer = pinnedArray.AddrOfPinnedObject();	
 		
 		int r = createVideoMem (pointer, v.bytes.Length);
 		print ("createVideoMem: " + r);
