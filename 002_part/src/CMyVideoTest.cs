@@ -42,6 +42,9 @@ public class CMyVideoTest : MonoBehaviour {
 	void OnDestroy() {
 		print ("Video stoped");
 		setDebugFunction(System.IntPtr.Zero);
+		getSetParam((int)Params.destroy);
+		assignTextureFromUnity (IntPtr.Zero);
+		Destroy (tex);
 	}
 	
 	static void CallBackFunction (string str) {

@@ -42,6 +42,9 @@ public class CVideoTest : MonoBehaviour {
 	void OnDestroy() {
 		print ("Video stoped");
 		setDebugFunction(System.IntPtr.Zero);
+		getSetParam((int)Params.destroy);
+		assignTextureFromUnity (IntPtr.Zero);
+		Destroy (tex);
 		
 	}
 	
