@@ -44,11 +44,6 @@ public class Warrior : Enemy
 				attackAction();
 			}
 		}
-		else
-		{
-			animator.SetTrigger("Dead");
-			StartCoroutine(DeadAnimCoroutine());
-		}
 		CheckForDeath();
 	}
 
@@ -64,6 +59,7 @@ public class Warrior : Enemy
 				attackPlayer = false;
 				followPlayer = false;
 				gameManager.EnemyDied();
+				animator.SetTrigger("Dead");
 				StartCoroutine(DeadAnimCoroutine());
 			}
 		}

@@ -243,7 +243,11 @@ public class CombatTests
         Play.Wait(0.2f);
         Assert.Equal(1, gameManager.EnemiesKilled);
         Assert.Equal(Vector3.zero, bar.localScale);
-        Play.Wait(1.8f);
+        // Once the animator has taken the Dead trigger, it is not set again.
+        warrior.animator.SetBool("Dead", false);
+        Play.Wait(0.1f);
+        Assert.False(warrior.animator.GetBool("Dead"));
+        Play.Wait(1.7f);
         Assert.True(warrior.GhostParticle.isPlaying);
         Play.Wait(1.5f);
         Assert.True(warrior == null);
