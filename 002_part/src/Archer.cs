@@ -45,11 +45,12 @@ public class Archer : Enemy {
         while(!isDead)
         {
             yield return new WaitForFixedUpdate();
-            // Range and fleeing are tested before the two-second wait, not after it.
+            // Range and fleeing are tested before the two-second wait and again after it.
             if (CanAttackPlayer() && !runAway)
             {
                 yield return new WaitForSeconds(2f);
-                AttackPlayer();
+                if (CanAttackPlayer() && !runAway)
+                    AttackPlayer();
             }
         }
     }

@@ -45,15 +45,18 @@ public class Schaman : Enemy
         while (!isDead)
         {
             // The coroutine checks once per physics step. The 2 s wait plus 0.75 s of animation
-            // sets the pace of firing.
+            // sets the pace of firing; death or fleeing during either wait calls the attack off.
             yield return new WaitForFixedUpdate();
             if (CanAttackPlayer())
             {
                 yield return new WaitForSeconds(2f);
+                if (!CanAttackPlayer())
+                    continue;
                 animator.SetTrigger("Attack");
 
                 yield return new WaitForSeconds(0.75f);
-                AttackPlayer();
+                if (CanAttackPlayer())
+                    AttackPlayer();
             }
         }
     }

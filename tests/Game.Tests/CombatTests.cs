@@ -184,6 +184,21 @@ public class CombatTests
         Assert.False(archer.runAway);
         Play.Wait(1);
         Assert.False(archer.runAway);
+
+        // Killed or fleeing during the two-second wait: no arrow.
+        foreach (bool kill in new[] { true, false })
+        {
+            Play.Load("MainScene 1");
+            player = Play.Get<Player>("Player");
+            player.transform.position = new Vector3(-8, 1.5f, 5);
+            Play.Wait(1);
+            if (kill)
+                Play.Get<Archer>("Archer").HealthCurrent = 0;
+            else
+                player.transform.position = new Vector3(-11, 1.5f, 8);
+            Play.Wait(1.5f);
+            Assert.Empty(Clones("Arrow"));
+        }
     }
 
     [Fact]
@@ -217,6 +232,14 @@ public class CombatTests
         player.transform.position = schaman.transform.position + new Vector3(-12, 0, 0);
         Play.Wait(0.1f);
         Assert.False(schaman.runAway);
+
+        // Killed during the waits: no magic.
+        Play.Load("MainScene 1");
+        Play.Find("Player").transform.position = new Vector3(8, 1.5f, 5);
+        Play.Wait(1);
+        Play.Get<Schaman>("Schaman").HealthCurrent = 0;
+        Play.Wait(2);
+        Assert.Empty(Clones("Magic2"));
     }
 
     [Fact]
