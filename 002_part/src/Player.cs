@@ -241,10 +241,10 @@ public class Player : MonoBehaviour
         vTarget.x = Mathf.Clamp(vTarget.x, 0, Screen.width - fWidth);
         vTarget.y = Mathf.Clamp(vTarget.y, 0, Screen.height - fHeight);
 
-        Rect m_Rect = new Rect(50, 50, Screen.width - 50, Screen.height - 50);
+        Rect m_Rect = new Rect(50, 50, Screen.width - fWidth - 100, Screen.height - fHeight - 100);
 
-        // The marker is drawn only when the target falls outside the inner area, which starts 50
-        // px in from the top-left corner.
+        // The marker is drawn only when the target falls outside the inner area, which keeps the
+        // whole marker 50 px in from every edge.
         if (!m_Rect.Contains(vTarget))
         {
             GUI.DrawTexture(new Rect(vTarget.x, vTarget.y, fWidth, fHeight), markerTexture);

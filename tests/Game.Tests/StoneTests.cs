@@ -119,6 +119,12 @@ public class StoneTests
         Play.Find("Warrior").transform.position = new Vector3(-60, 1.5f, 14);
         Play.Wait(0.02f);
         Assert.Contains(GUI.drawn, d => d.StartsWith("DrawTexture marker 1x1 (0, "));
+        Play.Find("Warrior").transform.position = new Vector3(60, 1.5f, 14);
+        Play.Wait(0.02f);
+        Assert.Contains(GUI.drawn, d => d.StartsWith("DrawTexture marker 1x1 (1820, "));
+        Play.Find("Warrior").transform.position = new Vector3(0, 1.5f, -30);
+        Play.Wait(0.02f);
+        Assert.Contains("DrawTexture marker 1x1 (960, 980, 100, 100)", GUI.drawn);
 
         foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             enemy.GetComponent<Enemy>().HealthCurrent = 0;
