@@ -162,9 +162,9 @@ public class Archer : Enemy {
 
             Vector3 vTargetDir = GetVector(transform.position, randomizedVector);
             float fLookAng = Vector3.Angle(Vector3.forward, (randomizedVector - transform.position));
-            Vector3 vCross = Vector3.Cross(vTargetDir, shoot_dir);
+            Vector3 vCross = Vector3.Cross(Vector3.forward, vTargetDir);
             // Vector3.Angle is unsigned, 0 to 180 degrees; nFlip gives it a sign.
-            float nFlip = Mathf.Sign(vCross.z) * -1.0f;
+            float nFlip = Mathf.Sign(vCross.y);
             Arrow_Projectile.transform.Rotate(new Vector3(90, fLookAng * nFlip, 0));
         Arrow_Projectile.rigidbody.velocity = new Vector3(shoot_dir.x, 0, shoot_dir.z) * ArrowSpeed;
         Arrow_Projectile.GetComponent<Arrow>().ArrowDamage = GetArrowShotDamage();

@@ -126,10 +126,10 @@ public class Schaman : Enemy
         GameObject magicInstance = (GameObject)Instantiate(magicOr, magicSpawnPoint.position, Quaternion.identity);
         Vector3 vUditEnemy = GetVector(transform.position, vRandomTarget);
         float fAngle = Vector3.Angle(Vector3.forward, vRandomTarget - transform.position);
-        Vector3 crossVect = Vector3.Cross(vUditEnemy, vPrevision);
-        // Vector3.Angle has no sign, so the z of the cross product sets which way the missile
-        // turns about y.
-        float sign = Mathf.Sign(crossVect.z) * -1.0f;
+        Vector3 crossVect = Vector3.Cross(Vector3.forward, vUditEnemy);
+        // Vector3.Angle has no sign, so the y of the cross product with forward sets which way the
+        // missile turns about y.
+        float sign = Mathf.Sign(crossVect.y);
         magicInstance.GetComponent<BulletPlayerDamage>().DealDamage = fMagicDamage;
         magicInstance.transform.Rotate(new Vector3(90.0f, fAngle * sign, 0.0f));
         magicInstance.rigidbody.velocity = new Vector3(vPrevision.x, 0f, vPrevision.z) * magicInstance.GetComponent<BulletPlayerDamage>().BulletSpeed;

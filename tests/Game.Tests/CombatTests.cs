@@ -207,11 +207,14 @@ public class CombatTests
         Play.Load("MainScene 1");
         Schaman schaman = Play.Get<Schaman>("Schaman");
         schaman.AccuracyBase = 400;
+        schaman.magicSpawnPoint.localPosition = new Vector3(0, -0.3f, 1);
         Play.Get<BulletPlayerDamage>("Magic2").DestroyTime = 1;
         Player player = Play.Get<Player>("Player");
         player.transform.position = new Vector3(8, 1.5f, 5);
         Play.Wait(3);
-        Assert.Single(Clones("Magic2"));
+        // Turned toward the player about y
+        Vector3 up = Clones("Magic2").Single().transform.rotation * Vector3.up;
+        Assert.InRange(Vector3.Angle(new Vector3(up.x, 0, up.z), player.transform.position - schaman.transform.position), 0, 5);
         Assert.Empty(Clones("Magic"));
         Play.Wait(0.6f);
         int damage = (int)(schaman.GetMagicDamage() * 5);
