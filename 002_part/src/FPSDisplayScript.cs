@@ -11,7 +11,7 @@ public class FPSDisplayScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        timeA = Time.timeSinceLevelLoad;
+        timeA = Time.time;
 
         // The counter survives scene loads, so it keeps counting after a restart.
         DontDestroyOnLoad(this);
@@ -20,7 +20,7 @@ public class FPSDisplayScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Time.timeSinceLevelLoad - timeA <= 1)
+        if (Time.time - timeA <= 1)
         {
             fps++;
         }
@@ -28,7 +28,7 @@ public class FPSDisplayScript : MonoBehaviour
         {
             // The +1 counts the frame that closes the one second window.
             lastFPS = fps + 1;
-            timeA = Time.timeSinceLevelLoad;
+            timeA = Time.time;
             fps = 0;
         }
     }
