@@ -283,11 +283,11 @@ public class Enemy : MonoBehaviour
 
     protected bool IsInRadius(Vector3 player, float radius)
     {
-        Vector3 daisyDistance = this.transform.position;
+        Vector3 enemyPosition = this.transform.position;
 
         /* Wyszukiwanie odległości */
-        float distanceSqr = (daisyDistance.z - player.z) * (daisyDistance.z - player.z) + 
-            (daisyDistance.x - player.x) * (daisyDistance.x - player.x);
+        float distanceSqr = (enemyPosition.z - player.z) * (enemyPosition.z - player.z) + 
+            (enemyPosition.x - player.x) * (enemyPosition.x - player.x);
 
         /* Kwadrat promienia */
         float radiusSqr = radius * radius;

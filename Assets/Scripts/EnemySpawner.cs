@@ -13,7 +13,7 @@ public class EnemySpawner : MonoBehaviour
     public int EnemyCountMax = 12;
     public int EnemyCountMin = 2;
 
-    public void Spanw()
+    public void Spawn()
     {
         // Random.Range with int bounds excludes the maximum, so with defaults 2 to 11 enemies
         // spawn.

@@ -218,7 +218,7 @@ public class GameManager : MonoBehaviour
         {
             EnemySpawner enemySpawner = spawner.GetComponent<EnemySpawner>();
 
-            enemySpawner.Spanw();
+            enemySpawner.Spawn();
         }
     }
 }

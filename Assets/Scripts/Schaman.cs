@@ -124,9 +124,9 @@ public class Schaman : Enemy
         Vector3 vRandomTarget = RandomizeTarget(player.transform.position, GetAccuracy());
         Vector3 vPrevision = GetVector(magicSpawnPoint.position, vRandomTarget);
         GameObject magicInstance = (GameObject)Instantiate(magicOr, magicSpawnPoint.position, Quaternion.identity);
-        Vector3 vUditEnemy = GetVector(transform.position, vRandomTarget);
+        Vector3 vTargetDir = GetVector(transform.position, vRandomTarget);
         float fAngle = Vector3.Angle(Vector3.forward, vRandomTarget - transform.position);
-        Vector3 crossVect = Vector3.Cross(Vector3.forward, vUditEnemy);
+        Vector3 crossVect = Vector3.Cross(Vector3.forward, vTargetDir);
         // Vector3.Angle has no sign, so the y of the cross product with forward sets which way the
         // missile turns about y.
         float sign = Mathf.Sign(crossVect.y);
