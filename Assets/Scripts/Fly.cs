@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class Fly : MonoBehaviour {
+public class Fly : MonoBehaviour {
 	public float speed;
 	public float hoverDistance;
 	public float rotateSpeed;
@@ -28,7 +28,7 @@ public partial class Fly : MonoBehaviour {
 		this.transform.eulerAngles = this.rotation;
 		// Translate is in local space, so movement follows the current facing; deltaTime keeps
 		// speed frame-rate independent.
-		this.transform.Translate(Input.GetAxis("Horizontal") * Time.deltaTime * this.speed, (float) 0, Input.GetAxis("Vertical") * Time.deltaTime * this.speed);
+		this.transform.Translate(Input.GetAxis("Horizontal") * Time.deltaTime * this.speed, 0f, Input.GetAxis("Vertical") * Time.deltaTime * this.speed);
 	}
 	
 	public virtual void Main ()

@@ -232,8 +232,8 @@ public class Player : MonoBehaviour
     {
         // The marker is 100 px at 1920x1080 and scales with screen size, for example 50x50 px at
         // 960x540.
-        float fWidth = ((float)Screen.width / 1920f) * 100f;
-        float fHeight = ((float)Screen.height / 1080f) * 100f;
+        float fWidth = (Screen.width / 1920f) * 100f;
+        float fHeight = (Screen.height / 1080f) * 100f;
 
         Vector3 vTarget = Camera.mainCamera.WorldToScreenPoint(vTargetPosition);
         // WorldToScreenPoint counts y from the bottom, while GUI counts it from the top.

@@ -77,8 +77,7 @@ public class Warrior : Enemy
 	protected override void AttackPlayer()
 	{
 		base.attackAction();
-		var v = "Attack2".ToString();
-		animator.SetTrigger(v);
+		animator.SetTrigger("Attack2");
 		if (playerInDamageZone)
 		{
 			var p = player.GetComponent<Player>();
