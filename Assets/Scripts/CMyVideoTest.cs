@@ -71,9 +71,9 @@ public class CMyVideoTest : MonoBehaviour {
 		setupMaterial(tex);
 
 		//getSetParam 8 return duration in msecs 
-		print ("video duration (sec*1000): "  + getSetParam(8));
+		print ("video duration (sec*1000): "  + getSetParam((int)Params.getDuration));
 		//play video 
-		getSetParam(2);
+		getSetParam((int)Params.play);
 	}
 	void loadVideo(string s) {
 			print (Application.dataPath);
@@ -96,10 +96,10 @@ public class CMyVideoTest : MonoBehaviour {
 	}
 	
 	void createTextureForVideo() {
-		int w = getSetParam(0);
-		int h = getSetParam(1);
-		float rw = getSetParam(4);
-		float rh = getSetParam(5);
+		int w = getSetParam((int)Params.getPow2Width);
+		int h = getSetParam((int)Params.getPow2Height);
+		float rw = getSetParam((int)Params.getRealWidth);
+		float rh = getSetParam((int)Params.getRealHeight);
 		
 		print ("Video textures: " + w + " " + h + " " + rw + " " + rh);
 		tex = new Texture2D( w, h, TextureFormat.RGBA32, false);
@@ -111,10 +111,10 @@ public class CMyVideoTest : MonoBehaviour {
 	}
 	
 	void setupMaterial(Texture2D tex) {
-		var w=getSetParam(0);
-		var h=getSetParam(1);
-		float rw=getSetParam(4);
-		float rh=getSetParam(5);
+		var w=getSetParam((int)Params.getPow2Width);
+		var h=getSetParam((int)Params.getPow2Height);
+		float rw=getSetParam((int)Params.getRealWidth);
+		float rh=getSetParam((int)Params.getRealHeight);
 		
 		
 		renderer.material.mainTexture = tex;
@@ -151,9 +151,9 @@ public class CMyVideoTest : MonoBehaviour {
 			loadVideo("dead.ogv");
 			createTextureForVideo();
 			setupMaterial(tex);
-			print ("video duration (sec*1000): "  + getSetParam(8));
+			print ("video duration (sec*1000): "  + getSetParam((int)Params.getDuration));
 			//play video 
-			getSetParam(2);
+			getSetParam((int)Params.play);
 		}
 
 		if ( Input.GetKeyUp (KeyCode.H) ) {
